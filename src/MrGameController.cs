@@ -1,3 +1,4 @@
+using DALVANIX.MyBoyLogic;
 using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using DALVANIX.MyBoyLogic;
 using mrUI;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using DG.Tweening;
+using mrUI;
 
 using System.Collections;
 
@@ -149,7 +150,7 @@ public class MrResultPanel : MonoBehaviour
     public void VideoBtnClick()
     {
         var ap = new TJAds.Param();
-        ap.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        ap.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             Debug.Log("双倍签到奖励");
             if (starNum < 3)
@@ -215,7 +216,7 @@ public class MrResultPanel : MonoBehaviour
                 }
             }
         });
-        ap.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+        ap.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
         {
             TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
         });
@@ -227,7 +228,7 @@ public class MrResultPanel : MonoBehaviour
     public void VideoBtnClickTwo()
     {
         var ap = new TJAds.Param();
-        ap.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
+        ap.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
         {
             Debug.Log("双倍签到奖励");
             // Read after the reload to add one bullet. It is cleared once used, so a later plain
@@ -262,7 +263,7 @@ public class MrResultPanel : MonoBehaviour
             videoBtn.gameObject.SetActive(false);
             videoBtn2.gameObject.SetActive(false);
         });
-        ap.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
+        ap.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
         {
             TJSDKBase.Instance.ShowToast("暂无广告，请稍后尝试");
         });
