@@ -159,7 +159,9 @@ public class MrResultPanel : MonoBehaviour
                 StartCoroutine(DisplayStar(starNum));
 
                 Debug.Log("当前关卡：" + MrGameController.currentLevelId);
-                int level = MrGameController.currentLevelId;
+                // Display has already moved currentLevelId to the next level unless this was the
+                // last level; the stars belong to the level just played.
+                int level = isNormalLevelClear ? MrGameController.currentLevelId : MrGameController.currentLevelId - 1;
                 // Levels are 1-based, 16 per chapter: level 16 is chapter 1 and level 17 is
                 // chapter 2.
                 int chapter = ((level % 16) > 0) ? (level / 16 + 1) : (level / 16);

@@ -43,4 +43,27 @@ public static class Play
     }
 
     public static MrSave Save { get { return MrGameController.mrSave; } }
+
+    public static MrSave SavedFile()
+    {
+        return Newtonsoft.Json.JsonConvert.DeserializeObject<MrSave>(File.ReadAllText(Path.Combine(Folder, "gamesave.txt")));
+    }
+
+    public static MrGameController Game { get { return MrGameController.Instance; } }
+
+    /// <summary>Plays that level from the main menu's start button, past any chapter intro.</summary>
+    public static void PlayLevel(int id)
+    {
+        MrGameController.currentLevelId = id;
+        Get<MrMainPanel>().PlayBtnClick();
+        Wait(4);
+    }
+
+    /// <summary>Kills every enemy of the current level and checks it, the level's win giving that many stars.</summary>
+    public static void Win(int stars)
+    {
+        Get<MrGamePanel>().resultStarNum = stars;
+        foreach (MrEnemy enemy in Game.currentMrLevel.enemys) enemy.isDead = true;
+        Game.currentMrLevel.CheckSuccessLevel();
+    }
 }
