@@ -211,6 +211,7 @@ public class MrResultPanel : MonoBehaviour
 
                     MrGameControl.SaveGameData();
                     MrUIMng.mrMainPanel.mrNorListPanel.UpdateItems();
+                    MrUIMng.mrMainPanel.mrNorListPanel.chapterPanels[chapter - 1].mrLevelItems[normalChapterLevel].UpdateItem();
                 }
                 else
                 {

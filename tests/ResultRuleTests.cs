@@ -136,6 +136,9 @@ public class ResultRuleTests
         Assert.Equal(3, Play.Save.totalStars);
         Assert.Equal(30, Play.SavedFile().coinNum);
         Assert.Equal("+20", Play.Get<MrResultPanel>().coinTxt.text);
+        MrLevelItem item = Play.Get<MrLevelItem>("LevelItem1");
+        Assert.True(item.stars[2].activeSelf);
+        Assert.False(item.stars[0].activeSelf);
     }
 
     [Fact]
