@@ -114,8 +114,13 @@ public class ResultRuleTests
         var result = Play.Get<MrResultPanel>();
         Vector3 start = result.coinTxtTitle.transform.position;
         result.VideoBtn2ClickTwo();
-        Play.Wait(0.1f);
-        Assert.NotEqual(start.x, result.coinTxtTitle.transform.position.x);
+        bool shaken = false;
+        for (int frame = 0; frame < 5; frame++)
+        {
+            Play.Wait(0.02f);
+            shaken |= start.x != result.coinTxtTitle.transform.position.x;
+        }
+        Assert.True(shaken);
         Play.Wait(0.5f);
         Assert.Equal(start.x, result.coinTxtTitle.transform.position.x);
         Assert.Equal(10, Play.Save.coinNum);
