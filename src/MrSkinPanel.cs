@@ -36,15 +36,6 @@ public class MrSkinPanel : MonoBehaviour
         recttrans.DOAnchorPosY(0, 0.3f);
     }
 
-    public void InDisplay()
-    {
-        bgImg.DOFade(0f, 0.3f);
-        recttrans.DOAnchorPosY(-2700, 0.3f).OnComplete(() =>
-        {
-            gameObject.SetActive(false);
-        });
-    }
-
     public void CoinAnim(int addCoinNum)
     {
         CountUpCoins(coinTxt, addCoinNum);
