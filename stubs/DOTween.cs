@@ -231,22 +231,14 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        private static Color Faded(Color c, float alpha) { return new Color(c.r, c.g, c.b, alpha); }
-
-        private static Tweener Fade(Func<Color> get, Action<Color> set, float endValue, float duration)
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             float from = 0;
-            return DOTween.Play(duration, () => from = get().a, t => set(Faded(get(), from + (endValue - from) * t)));
-        }
-
-        public static Tweener DOFade(this Image target, float endValue, float duration)
-        {
-            return Fade(() => target.color, c => target.color = c, endValue, duration);
-        }
-
-        public static Tweener DOFade(this Text target, float endValue, float duration)
-        {
-            return Fade(() => target.color, c => target.color = c, endValue, duration);
+            return DOTween.Play(duration, () => from = target.color.a, t =>
+            {
+                Color c = target.color;
+                target.color = new Color(c.r, c.g, c.b, from + (endValue - from) * t);
+            });
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
