@@ -34,9 +34,10 @@ public class MrAudioManager : MonoBehaviour
         set
         {
             PlayerPrefs.SetString("IsAudio", value.ToString());
-            // Only normalAudio follows this setter. otherAudio is not muted here, and one-shot
-            // sources read IsAudio when they are created.
+            // normalAudio and otherAudio follow this setter; one-shot sources read IsAudio when
+            // they are created.
             normalAudio.mute = !value;
+            otherAudio.mute = !value;
         }
     }
 
@@ -76,6 +77,7 @@ public class MrAudioManager : MonoBehaviour
 
             bgAudio.mute = !IsMusic;
             normalAudio.mute = !IsAudio;
+            otherAudio.mute = !IsAudio;
         }
     }
 

@@ -69,6 +69,7 @@ public class LaunchTests
         Assert.False(settings.soundImg.enabled);
         Assert.True(MrAudioManager.Instance.bgAudio.mute);
         Assert.True(MrAudioManager.Instance.normalAudio.mute);
+        Assert.True(MrAudioManager.Instance.otherAudio.mute);
         settings.CloseBtnClick();
         Play.Wait(0.4f);
         Assert.False(settings.gameObject.activeSelf);
@@ -76,6 +77,7 @@ public class LaunchTests
         Play.Start(Play.Folder);
         Assert.True(MrAudioManager.Instance.bgAudio.mute);
         Assert.True(MrAudioManager.Instance.normalAudio.mute);
+        Assert.True(MrAudioManager.Instance.otherAudio.mute);
         main = Play.Get<MrMainPanel>();
         main.SettingBtnClick();
         Play.Wait(0.1f);
