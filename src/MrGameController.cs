@@ -57,9 +57,7 @@ public class MrGameController : MonoBehaviour
 
         // Keeps the scene width fixed for a 9:16 design. Example: on a 9:19.5 screen (0.4615),
         // size 5 becomes 5×0.5625/0.4615 ≈ 6.09.
-        float targetssss = css * (0.5625f / currentSS);
-
-        mainCam.orthographicSize = targetssss;
+        mainCam.orthographicSize = css * (0.5625f / currentSS);
 
         //根据设计UI的大小 变换的屏幕比例比例更改
         UIScreenHeight = 0.5625f / currentSS * 1920;

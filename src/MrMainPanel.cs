@@ -133,7 +133,7 @@ public class MrMainPanel : MonoBehaviour
         int temp = MrGameController.mrSave.arriveLevelNum + 1;
         // Ceiling division by 16 levels per chapter; for temp = 32 this gives 2, and for 33 it
         // gives 3.
-        int tempNum = temp % 16 > 0 ? temp / 16 + 1 : temp / 16; ;
+        int tempNum = temp % 16 > 0 ? temp / 16 + 1 : temp / 16;
         // Past the last chapter the previous background is kept, which prevents an out-of-range
         // sprite index.
         if (tempNum <= MrGameControl.totalChapterNum)
@@ -160,12 +160,9 @@ public class MrMainPanel : MonoBehaviour
     private void Start()
     {
         mr_buttle_start_button.eulerAngles = new Vector3(0, 0, -5);
-        System.Action tempAction=() => {
-            // Swings the start button between -5 and 5 degrees forever; SetUpdate(true) keeps it
-            // moving while time scale is zero.
-            mr_buttle_start_button.DORotate(new Vector3(0, 0, 5), 0.5f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetUpdate(true); 
-        };
-        tempAction();
+        // Swings the start button between -5 and 5 degrees forever; SetUpdate(true) keeps it
+        // moving while time scale is zero.
+        mr_buttle_start_button.DORotate(new Vector3(0, 0, 5), 0.5f).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetUpdate(true); 
     }
 
     public void Display()
