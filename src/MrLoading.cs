@@ -41,15 +41,15 @@ public class MrLoading : MonoBehaviour
     /// <summary>
     /// 播放模拟加载
     /// </summary>
-    public void PlayLoading(Action action=null,Action actino2=null)
+    public void PlayLoading(Action action=null,Action coveredAction=null)
     {
         cg.alpha = 0;
         this.gameObject.SetActive(true);
-        // actino2 runs once the overlay is fully opaque, so work done there stays hidden behind
-        // it.
+        // coveredAction runs once the overlay is fully opaque, so work done there stays hidden
+        // behind it.
         cg.DOFade(1, 0.3f).OnComplete(() =>
         {
-            if (actino2!=null){actino2();}
+            if (coveredAction!=null){coveredAction();}
             StartCoroutine(PlayLoadingAnim(action));
         });
     }
